@@ -1,0 +1,7 @@
+namespace Mensageiro.Shared.Models
+{
+    public interface IWhatsappID
+    {
+        string WhatsappID { get; }
+    }
+}
