@@ -254,6 +254,8 @@ namespace Mensageiro.Shared.Forms
             {
                 _contatos.Add(cont);
             }
+            // Mono's grid raises no RowsAdded for rows bound from the list, so all are selected here.
+            GridContatos.SelectAll();
         }
         
 

@@ -1,4 +1,4 @@
-using CentralDranolixCS.net;
+using CentralCompumateCS.net;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;

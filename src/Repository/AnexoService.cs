@@ -1,6 +1,6 @@
 /*
  * Works with topic attachment files on disk. One method copies local files into a per-topic folder
- * under Pastas.PastaArquivo. The other lazily lists a topic folder under Pastas.PastaTopicos as
+ * under Pastas.PastaTopicos. The other lazily lists a topic folder under Pastas.PastaTopicos as
  * Anexo objects. Both are static and keep no state.
  */
 using Mensageiro.Shared.Functions;
@@ -15,7 +15,7 @@ namespace Mensageiro.Shared.Repository
     {
         public static void TransferirArquivoTopico(int topico, IEnumerable<string> arquivos)
         {
-            var pastaArquivoTopico = Pastas.PastaArquivo + "/Topico";
+            var pastaArquivoTopico = Pastas.PastaTopicos;
             // CreateDirectory does nothing when the folder already exists, so both calls can be
             // repeated.
             Directory.CreateDirectory(pastaArquivoTopico);

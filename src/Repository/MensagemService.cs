@@ -90,7 +90,7 @@ namespace Mensageiro.Shared.Repository
                 var isAutomatica = registro.Field<int?>(11);
                 var assunto = registro.Field<string>(12);
 
-                return new MensagemCrua(messageID, numero, dataCriacao, status, mensagem, topico, possuiAnexo, forcli, dataAgendamento, dataProcessamento, email, telefone, isAutomatica);
+                return new MensagemCrua(messageID, numero, dataCriacao, status, mensagem, topico, possuiAnexo, forcli, dataAgendamento, dataProcessamento, email, telefone, isAutomatica) { Assunto = assunto };
             }
             finally
             {

@@ -1,7 +1,8 @@
-using CentralDranolixCS.net;
+using CentralCompumateCS.net;
 using Mensageiro.Shared.Models;
 using Mensageiro.Shared.Functions;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 
 namespace Mensageiro.Shared.Repository

@@ -1,0 +1,12 @@
+/*
+ * How urgent a logged error is, from low to high.
+ */
+namespace Mensageiro.Shared.Functions
+{
+    public enum EPrioridade
+    {
+        Baixa,
+        Media,
+        Alta
+    }
+}

@@ -1,0 +1,6 @@
+namespace Mensageiro.Shared.Models
+{
+    public enum ETipoContato : byte
+    {
+    }
+}

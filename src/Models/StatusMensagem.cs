@@ -1,0 +1,8 @@
+namespace Mensageiro.Shared.Models
+{
+    public enum StatusMensagem : byte
+    {
+        Processada = 2,
+        Erro = 3
+    }
+}

@@ -1,0 +1,9 @@
+namespace Mensageiro.Shared.Models
+{
+    public enum TipoMensagem
+    {
+        Email,
+        Whatsapp,
+        SMS
+    }
+}
