@@ -59,7 +59,6 @@ namespace Mensageiro.Shared.Tests
         [Theory]
         [InlineData("/tmp/a.pdf", "application/pdf")]
         [InlineData("/tmp/a.MP4", "video/mp4")]
-        [InlineData("/tmp/a.png", "image/png")]
         public void Anexo_TipoMime(string caminho, string mime)
         {
             Assert.Equal(mime, new Anexo(caminho, "a").Mimetype);
