@@ -124,7 +124,7 @@ namespace Mensageiro.Shared.Stubs.SqlServer
                 var tipo = !computada ? declarados[i] : _tipos.TryGetValue(nome, out var doEsquema) ? doEsquema
                     : resultado.Linhas.Select(l => l[i]).FirstOrDefault(v => !(v is DBNull)) is object valor
                         ? (valor is long ? "int" : valor is double ? "float" : valor is byte[] ? "blob" : "nvarchar") : "nvarchar";
-                return Coluna.DoTipoSql(nome, tipo) ?? Coluna.DoTipoSql(nome, "nvarchar");
+                return Coluna.DoTipoSql(nome, tipo);
             }).ToList();
             return resultado;
         }

@@ -13,25 +13,25 @@ namespace Mensageiro.Shared.Stubs.SqlServer
         public object Valor { get; set; }
         public bool Saida { get; set; }
 
+        /// <summary>
+        /// The column of a declared SQL type; a type it doesn't know is sent as nvarchar(max).
+        /// </summary>
         public static Coluna DoTipoSql(string nome, string tipoSql)
         {
-            switch ((tipoSql ?? "").Split('(')[0].Trim().ToLowerInvariant())
+            var (tipo, tamanho) = (tipoSql ?? "").Split('(')[0].Trim().ToLowerInvariant() switch
             {
-                case "tinyint": return new Coluna { Nome = nome, Tipo = TipoTds.IntN, Tamanho = 1 };
-                case "smallint": return new Coluna { Nome = nome, Tipo = TipoTds.IntN, Tamanho = 2 };
-                case "int":
-                case "integer": return new Coluna { Nome = nome, Tipo = TipoTds.IntN, Tamanho = 4 };
-                case "bigint": return new Coluna { Nome = nome, Tipo = TipoTds.IntN, Tamanho = 8 };
-                case "float":
-                case "real": return new Coluna { Nome = nome, Tipo = TipoTds.FltN, Tamanho = 8 };
-                case "bit": return new Coluna { Nome = nome, Tipo = TipoTds.BitN, Tamanho = 1 };
-                case "uniqueidentifier": return new Coluna { Nome = nome, Tipo = TipoTds.Guid, Tamanho = 16 };
-                case "datetime": return new Coluna { Nome = nome, Tipo = TipoTds.DateTimeN, Tamanho = 8 };
-                case "blob": return new Coluna { Nome = nome, Tipo = TipoTds.VarBinary, Tamanho = 0xFFFF };
-                case "nvarchar":
-                case "text": return new Coluna { Nome = nome, Tipo = TipoTds.NVarChar, Tamanho = 0xFFFF };
-                default: return null;
-            }
+                "tinyint" => (TipoTds.IntN, 1),
+                "smallint" => (TipoTds.IntN, 2),
+                "int" or "integer" => (TipoTds.IntN, 4),
+                "bigint" => (TipoTds.IntN, 8),
+                "float" or "real" => (TipoTds.FltN, 8),
+                "bit" => (TipoTds.BitN, 1),
+                "uniqueidentifier" => (TipoTds.Guid, 16),
+                "datetime" => (TipoTds.DateTimeN, 8),
+                "blob" => (TipoTds.VarBinary, 0xFFFF),
+                _ => (TipoTds.NVarChar, 0xFFFF)
+            };
+            return new Coluna { Nome = nome, Tipo = tipo, Tamanho = tamanho };
         }
     }
 }
