@@ -244,10 +244,11 @@ namespace Mensageiro.Shared.Forms
                 .Select(row => row.DataBoundItem as Forcli)
                 .Where(f => !f.Contatos.IsNullOrEmpty());
 
-            var contatosNovos = selecionados.SelectMany(f => f.Contatos);
+            var contatosNovos = selecionados.SelectMany(f => f.Contatos)
+                .Where(c => _tipo == TipoMensagem.Email ? c.Email != null : c.Fone != null);
 
-            // The contacts grid always shows exactly the current selection's contacts. Each Add
-            // raises RowsAdded, which selects the new row.
+            // The contacts grid always shows exactly the current selection's contacts that have the
+            // message type's address or phone. Each Add raises RowsAdded, which selects the new row.
             _contatos.Clear();
 
             foreach (Contato cont in contatosNovos)

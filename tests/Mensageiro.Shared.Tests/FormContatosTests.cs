@@ -19,6 +19,7 @@ namespace Mensageiro.Shared.Tests
             Ambiente.Sql("INSERT INTO GERAL..Contato (Controle, Contato, DDI, DDD, Fone, Email, OrigemCodigo, OrigemTabela) VALUES " +
                 "(5011, 'Paula', '+55', '51', '999995011', 'paula@exemplo.com', 501, 'Forcli'), " +
                 "(5012, 'Paula loja', '+55', '51', '33335012', 'loja@exemplo.com', 501, 'Forcli'), " +
+                "(5013, 'Paula antigo', NULL, NULL, NULL, 'paula.exemplo.com', 501, 'Forcli'), " +
                 "(5021, 'Pedro', '+55', '11', '988885021', NULL, 502, 'Forcli'), " +
                 "(5031, 'Rui', '+55', '11', '1234', 'rui@exemplo.com', 503, 'Forcli')");
         }
@@ -67,6 +68,7 @@ namespace Mensageiro.Shared.Tests
                 Assert.True(clientes.Rows.Count > 1);
                 Pesquisar(f, "Nome", "pAULA");
                 Assert.Equal(501, ((Forcli)clientes.Rows.Cast<DataGridViewRow>().Single().DataBoundItem).Codigo);
+                // Her mistyped e-mail is no address, so it is neither shown nor added.
                 Selecionar(f, "Paula Prado");
                 var contatos = Controle<DataGridView>(f, "GridContatos");
                 Assert.Equal(new[] { true, true }, contatos.Rows.Cast<DataGridViewRow>().Select(r => r.Selected));
