@@ -67,7 +67,7 @@ namespace Mensageiro.Shared.Functions
             }
             finally
             {
-                FileLocker.ReleaseWriterLock();
+                if (FileLocker.IsWriterLockHeld) FileLocker.ReleaseWriterLock();
             }
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Mensageiro.Shared.Functions;
@@ -51,6 +52,18 @@ namespace Mensageiro.Shared.Tests
             Assert.EndsWith("INFO: iniciado", linhas[0]);
             Assert.EndsWith("ALERTA: atenção", linhas[1]);
             Assert.Contains("ERRO: falhou - motivo", linhas[2]);
+
+            // A writer that holds the lock past the 5 s wait costs this line, not the caller.
+            var trava = (System.Threading.ReaderWriterLock)typeof(Logger).GetField("FileLocker", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var ocupada = new System.Threading.ManualResetEventSlim();
+            var liberar = new System.Threading.ManualResetEventSlim();
+            var dono = new System.Threading.Thread(() => { trava.AcquireWriterLock(-1); ocupada.Set(); liberar.Wait(); trava.ReleaseWriterLock(); });
+            dono.Start();
+            ocupada.Wait();
+            var erro = Record.Exception(() => Logger.Info("esperou"));
+            liberar.Set();
+            dono.Join();
+            Assert.Null(erro);
         }
 
         /// <summary>
