@@ -46,12 +46,17 @@ namespace Mensageiro.Shared.Repository
             // once.
             var forclis = new ConcurrentQueue<Forcli>();
             rs.Open($"SELECT Codigo, Nome FROM GERAL..Forcli WHERE Inativo = 0", connection);
-            if (rs.EOF) return Enumerable.Empty<Forcli>();
+            if (rs.EOF)
+            {
+                rs.Close();
+                return Enumerable.Empty<Forcli>();
+            }
             var foo = rs.DataTable.AsEnumerable();
 
             // Parallel.ForEach does not keep row order, so the returned clients come in no set
             // order.
             Parallel.ForEach(foo, forcli => forclis.Enqueue(new Forcli(forcli.Field<int>(0), forcli.Field<string>(1))));
+            rs.Close();
 
             return forclis;
         }
@@ -94,6 +99,7 @@ namespace Mensageiro.Shared.Repository
                     forcliDic[codigo].Contatos = contatos;
                 }
             }
+            rs.Close();
             stopwatch.Stop();
             // Debug.Print is compiled only into DEBUG builds, so release builds don't print the
             // timing.
@@ -146,6 +152,7 @@ namespace Mensageiro.Shared.Repository
                     forcliDic[codigo].Contatos = contatos;
                 }
             }
+            rs.Close();
             stopwatch.Stop();
             Debug.Print(stopwatch.Elapsed.TotalSeconds.ToString());
 

@@ -81,7 +81,11 @@ namespace Mensageiro.Shared.Repository
 
             // Returns null when the message has no control row. Otherwise only the first row is
             // used.
-            if (rs.EOF) return null;
+            if (rs.EOF)
+            {
+                rs.Close();
+                return null;
+            }
             var controleDataRow = rs.DataTable.AsEnumerable().FirstOrDefault();
             var codigoTopico = controleDataRow.Field<int>(0);
             var topico = TopicoService.SelecionarPeloCodigo(codigoTopico, connection);
@@ -89,6 +93,7 @@ namespace Mensageiro.Shared.Repository
             var messageID = controleDataRow.Field<System.Guid>(2);
             var controle = controleDataRow.Field<double?>(3);
             var controleID = controleDataRow.Field<System.Guid?>(4);
+            rs.Close();
 
             return new MensagemControle()
             {

@@ -126,13 +126,20 @@ namespace Mensageiro.Shared.Repository
         {
             var rs = new Recordset();
             
-            rs.Open($"SELECT Resposta, Tipo FROM WEBMESSAGES..MensagemErros WHERE MessageID = '{id}'", connection);
-            if (rs.EOF) yield break;
-
-            var dt = rs.DataTable.AsEnumerable();
-            foreach (var item in dt)
+            try
             {
-                yield return (item.Field<string>("Resposta"), item.Field<byte?>("Tipo") ?? 0);
+                rs.Open($"SELECT Resposta, Tipo FROM WEBMESSAGES..MensagemErros WHERE MessageID = '{id}'", connection);
+                if (rs.EOF) yield break;
+
+                var dt = rs.DataTable.AsEnumerable();
+                foreach (var item in dt)
+                {
+                    yield return (item.Field<string>("Resposta"), item.Field<byte?>("Tipo") ?? 0);
+                }
+            }
+            finally
+            {
+                rs.Close();
             }
         }
         /// <summary>
@@ -169,6 +176,7 @@ namespace Mensageiro.Shared.Repository
                 var numero = CriarMensagem(connection, commander, "Mensageiro", "Reenvio Diário", mensagem, arquivos,
                     topico, forcli:forcli ?? 0, email: email, telefone: telefone, automatica: automatica > 0);
             }
+            rs.Close();
         }
 
     }

@@ -16,17 +16,23 @@ namespace Mensageiro.Shared.Repository
                 return new Operador(codigo, "Administrador", Dranolix.SenhaAdministrador() + commander.Senha, true);
             }
             var rec = new Recordset();
-            rec.Open($"SELECT TOP 1 Nome, Senha, Super, Vendedor, Grupo FROM GERAL..Operador WHERE Codigo = {codigo}", connection);
+            try
+            {
+                rec.Open($"SELECT TOP 1 Nome, Senha, Super, Vendedor, Grupo FROM GERAL..Operador WHERE Codigo = {codigo}", connection);
 
-            var nome = rec.Field<string>("Nome");
-            var senha = rec.Field<string>("Senha");
-            var super = rec.Field<bool>("Super");
-            var vendedor = rec.Field<int>("Vendedor");
+                var nome = rec.Field<string>("Nome");
+                var senha = rec.Field<string>("Senha");
+                var super = rec.Field<bool>("Super");
+                var vendedor = rec.Field<int>("Vendedor");
 
-            string grupo = rec.Field<string>("Grupo");
-            rec.Close();
+                string grupo = rec.Field<string>("Grupo");
 
-            return new Operador(codigo, nome, senha, super, vendedor, grupo);
+                return new Operador(codigo, nome, senha, super, vendedor, grupo);
+            }
+            finally
+            {
+                rec.Close();
+            }
         }
 
         public static List<Operador> SelecionarTodos(Connection connection)
@@ -63,6 +69,7 @@ namespace Mensageiro.Shared.Repository
                     item.Field<short>("Operador"));
                 ret.Add(new KeyValuePair<System.Guid, Operador>(item.Field<System.Guid>("UserID"), operador));
             }
+            rec.Close();
             return ret;
         }
 
@@ -79,11 +86,18 @@ namespace Mensageiro.Shared.Repository
 
             var query = $"SELECT Grupo FROM GERAL..Operador WHERE Codigo = {codigo}";
 
-            rec.Open(query, connection);
+            try
+            {
+                rec.Open(query, connection);
 
-            if (rec.EOF) return false;
+                if (rec.EOF) return false;
 
-            return rec.Field<string>("Grupo") == "TI";
+                return rec.Field<string>("Grupo") == "TI";
+            }
+            finally
+            {
+                rec.Close();
+            }
         }
     }
 }
