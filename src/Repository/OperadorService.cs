@@ -62,14 +62,20 @@ namespace Mensageiro.Shared.Repository
             var rec = new Recordset();
             var ret = new List<KeyValuePair<System.Guid, Operador>>();
             var operadores = SelecionarTodos(connection);
-            rec.Open("SELECT UserID, Operador FROM WEBMESSAGES..WhatsappUsersOperadores", connection);
-            foreach (var item in rec.DataTable.AsEnumerable())
+            try
             {
-                var operador = operadores.First(key => key.Codigo ==
-                    item.Field<short>("Operador"));
-                ret.Add(new KeyValuePair<System.Guid, Operador>(item.Field<System.Guid>("UserID"), operador));
+                rec.Open("SELECT UserID, Operador FROM WEBMESSAGES..WhatsappUsersOperadores", connection);
+                foreach (var item in rec.DataTable.AsEnumerable())
+                {
+                    var operador = operadores.First(key => key.Codigo ==
+                        item.Field<short>("Operador"));
+                    ret.Add(new KeyValuePair<System.Guid, Operador>(item.Field<System.Guid>("UserID"), operador));
+                }
             }
-            rec.Close();
+            finally
+            {
+                rec.Close();
+            }
             return ret;
         }
 
