@@ -51,11 +51,11 @@ namespace Mensageiro.Shared.Repository
                 rs.Close();
                 return Enumerable.Empty<Forcli>();
             }
-            var foo = rs.DataTable.AsEnumerable();
+            var records = rs.DataTable.AsEnumerable();
 
             // Parallel.ForEach does not keep row order, so the returned clients come in no set
             // order.
-            Parallel.ForEach(foo, forcli => forclis.Enqueue(new Forcli(forcli.Field<int>(0), forcli.Field<string>(1))));
+            Parallel.ForEach(records, forcli => forclis.Enqueue(new Forcli(forcli.Field<int>(0), forcli.Field<string>(1))));
             rs.Close();
 
             return forclis;
