@@ -196,7 +196,7 @@ namespace Mensageiro.Shared.Forms
         private void Adicionar(object sender, EventArgs e)
         {
             IEnumerable<int> indices = GridContatos.SelectedRows.Cast<DataGridViewRow>()
-                .Select(row => row.Index).AsEnumerable();
+                .Select(row => row.Index);
 
             // Grid row index i maps straight to _contatos[i], because the grid is bound to that
             // list.

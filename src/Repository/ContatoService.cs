@@ -29,7 +29,7 @@ namespace Mensageiro.Shared.Repository
             {
                 // Controle comes back as a double and is passed on as the key when the contact's
                 // types are looked up.
-                var controle = (double)contato.Field<double>(0);
+                var controle = contato.Field<double>(0);
                 var nome = contato.Field<string>(1);
                 var ddi = contato.Field<string>(2);
                 var ddd = contato.Field<string>(3);

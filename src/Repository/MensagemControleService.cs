@@ -54,7 +54,7 @@ namespace Mensageiro.Shared.Repository
             // Only the key columns that are set get a value, so the MensagemCrua overload always
             // writes exactly one of them.
             if (controle.Controle.HasValue)
-                rs.Add("Controle", (double)controle.Controle.Value);
+                rs.Add("Controle", controle.Controle.Value);
             if (controle.ControleID.HasValue)
                 rs.Add("ControleID", controle.ControleID.ToString(), false);
 
