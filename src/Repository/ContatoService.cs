@@ -38,12 +38,10 @@ namespace Mensageiro.Shared.Repository
 
                 var telefone = new Telefone(fone, ddd, ddi);
                 // RetornarTipos runs here, so a client with N contacts costs N + 1 queries.
-                var contatoObject = new Contato(controle, codigo, nome, telefone, email)
+                contatos.Add(new Contato(controle, codigo, nome, telefone, email)
                 {
                     Tipos = RetornarTipos(controle, connection)
-                };
-
-                contatos.Add(contatoObject);
+                });
             }
 
             return contatos;
@@ -64,8 +62,7 @@ namespace Mensageiro.Shared.Repository
             {
                 // Tipo is read as a byte and cast straight to ETipoContato, so any stored value is
                 // accepted, including ones the enum doesn't name.
-                var tipoEnum = (ETipoContato)tipo.Field<byte>(0);
-                tipos.Add(tipoEnum);
+                tipos.Add((ETipoContato)tipo.Field<byte>(0));
             }
 
             return tipos;

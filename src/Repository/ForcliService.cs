@@ -106,8 +106,7 @@ namespace Mensageiro.Shared.Repository
             Debug.Print(stopwatch.Elapsed.TotalSeconds.ToString());
 
             // OrderBy is deferred, so the sort by Nome runs each time the result is enumerated.
-            var result = forcliDic.Values.ToList().OrderBy(f => f.Nome);
-            return result;
+            return forcliDic.Values.ToList().OrderBy(f => f.Nome);
         }
 
         public static IEnumerable<Forcli> SelecionarTodosComTelefone(Connection connection)
@@ -156,8 +155,7 @@ namespace Mensageiro.Shared.Repository
             stopwatch.Stop();
             Debug.Print(stopwatch.Elapsed.TotalSeconds.ToString());
 
-            var result = forcliDic.Values.ToList().OrderBy(f => f.Nome);
-            return result;
+            return forcliDic.Values.ToList().OrderBy(f => f.Nome);
         }
         /// <summary>
         /// Only Codigo and Nome are copied, so the copy has none of the original's contacts.

@@ -21,13 +21,12 @@ namespace Mensageiro.Shared.Repository
             // Interlocked keeps numbers unique across threads. They start at 1 in each process and
             // restart after a restart. After int.MaxValue the counter wraps to int.MinValue.
             var id = Interlocked.Increment(ref _nextId);
-            var batch = new MensagemBatch()
+            return new MensagemBatch()
             {
                 Guid = Guid.NewGuid(),
                 Numero = id,
                 Descricao = descricao
             };
-            return batch;
         }
     }
 }

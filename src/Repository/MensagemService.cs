@@ -173,7 +173,7 @@ namespace Mensageiro.Shared.Repository
                 // Attachments are taken again from the topic folder under Pastas.PastaTopicos,
                 // leaving out .txt files, instead of from the old message's own folder.
                 var arquivos = anexos ? System.IO.Directory.GetFiles(Pastas.PastaTopicos + "/" + topico).Where(file => !file.EndsWith(".txt", StringComparison.OrdinalIgnoreCase)) : Enumerable.Empty<string>();
-                var numero = CriarMensagem(connection, commander, "Mensageiro", "Reenvio Diário", mensagem, arquivos,
+                CriarMensagem(connection, commander, "Mensageiro", "Reenvio Diário", mensagem, arquivos,
                     topico, forcli:forcli ?? 0, email: email, telefone: telefone, automatica: automatica > 0);
             }
             rs.Close();
