@@ -291,10 +291,10 @@ namespace Mensageiro.Shared.Forms
 
         private Task RemoveContatosDeClientesDesselecionados(IEnumerable<int> indices_forcli_desselecionados)
         {
-            foreach (var e in indices_forcli_desselecionados)
+            foreach (var indice in indices_forcli_desselecionados)
             {
                 // Unlike the insert method, these values index Rows, the whole grid.
-                var forcli = GridForclis.Rows[e].DataBoundItem as Forcli;
+                var forcli = GridForclis.Rows[indice].DataBoundItem as Forcli;
                 foreach (Contato contato in forcli.Contatos) _contatos.Remove(contato);
             }
             return Task.CompletedTask;

@@ -24,7 +24,7 @@ namespace Mensageiro.Shared.Functions
             var valid = new[]
                 {".xls", ".xlsx", ".doc", ".docx", ".pdf", ".rtf", ".jpg", ".jpeg", ".png", ".xml", ".mp4", ".avi"};
             // The value must include the leading dot; case is ignored, so ".PDF" passes.
-            return Array.Exists(valid, mimetype => mimetype.Equals(value, StringComparison.OrdinalIgnoreCase));
+            return Array.Exists(valid, extension => extension.Equals(value, StringComparison.OrdinalIgnoreCase));
         }
 
         public static bool IsDocumentExtension(string ext)

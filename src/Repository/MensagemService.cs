@@ -87,10 +87,10 @@ namespace Mensageiro.Shared.Repository
                 var email = registro.Field<string>(9);
                 var telefone = registro.Field<string>(10);
                 // MensagemAutomatica is read as a nullable int, not a bool.
-                var isAutomatica = registro.Field<int?>(11);
+                var automatica = registro.Field<int?>(11);
                 var assunto = registro.Field<string>(12);
 
-                return new MensagemCrua(messageID, numero, dataCriacao, status, mensagem, topico, possuiAnexo, forcli, dataAgendamento, dataProcessamento, email, telefone, isAutomatica) { Assunto = assunto };
+                return new MensagemCrua(messageID, numero, dataCriacao, status, mensagem, topico, possuiAnexo, forcli, dataAgendamento, dataProcessamento, email, telefone, automatica) { Assunto = assunto };
             }
             finally
             {
